@@ -76,8 +76,7 @@ namespace PrivoZo
                 // then returned as is, even when the registry points elsewhere.
                 if (!string.IsNullOrEmpty(exeDir))
                 {
-                    string currentDataDir = Path.Combine(exeDir, "data");
-                    if (Directory.Exists(currentDataDir) ||
+                    if (Directory.Exists(Path.Combine(exeDir, "data")) ||
                         Directory.Exists(Path.Combine(exeDir, "profiles")) ||
                         File.Exists(Path.Combine(exeDir, "profiles.json")))
                     {
